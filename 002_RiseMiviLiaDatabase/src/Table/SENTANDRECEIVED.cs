@@ -1,0 +1,29 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace Rise.MiviLia.Database.Table
+{
+    //50000651
+    [Serializable]
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
+    public struct SENTANDRECEIVED_KEY5
+    {
+        // [collDataType=adUnsignedTinyInt] size=1 default=NULL
+        public byte SentOrReceive;
+        // [collDataType=adChar] size=21 default=NULL
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = (2*10+1))]
+        public string PatientID;
+    }
+
+    [Serializable]
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
+    public struct SENTANDRECEIVED_KEY6
+    {
+        // [collDataType=adChar] size=21 default=NULL
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = (2 * 10 + 1))]
+        public string PatientID;
+        // [collDataType=adVarChar] size=15 default=NULL
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = (14 + 1))]
+        public string SentDate;
+    }
+}

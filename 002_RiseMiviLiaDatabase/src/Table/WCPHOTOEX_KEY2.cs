@@ -1,0 +1,17 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace Rise.MiviLia.Database.Table
+{
+    [Serializable]
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
+    public struct WCPHOTOEX_KEY2
+    {
+        // [collDataType=adChar] size=21 default=NULL
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = (2*10+1))]
+        public string ID;
+        // [collDataType=adVarChar] size=9 default=NULL
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = (8+1))]
+        public string Date;
+    }
+}

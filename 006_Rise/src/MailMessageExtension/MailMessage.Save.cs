@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using System.Net.Mail;
+using System.Reflection;
+using Microsoft.Win32;
+
+namespace MailMessageExtension
+{
+    public static class MailMessageExt
+    {
+        public static void Save(this MailMessage message, string fileName)
+        {
+            Assembly assembly = typeof(SmtpClient).Assembly;
+            Type _mailWriterType = assembly.GetType("System.Net.Mail.MailWriter");
+            using (FileStream _fileStream = new FileStream(fileName, FileMode.Create))
+            {
+                // レジストリからフレームワークのバージョンを取得
+                string version;
+                RegistryKey fullKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full");
+                RegistryKey clientKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Client");
+                if (fullKey != null)
+                    version = (string)fullKey.GetValue("Version");
+                else if (clientKey != null)
+                    version = (string)clientKey.GetValue("Version");
+                else
+                    throw new Exception(".NET Framework 4がインストールされていません。");
+
+                // バージョン4.0ならSendの引数は2つ
+                // バージョン4.5以上ならSendの引数は3つ
+                ConstructorInfo mailWriterContructor =
+                    _mailWriterType.GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null,
+                        new Type[]
+                        {
+                            typeof (Stream)
+                        }, null);
+                object _mailWriter = mailWriterContructor.Invoke(new object[]
+                {
+                    _fileStream
+                });
+                MethodInfo sendMethod = typeof (MailMessage).GetMethod("Send", BindingFlags.Instance | BindingFlags.NonPublic);
+                if (version.Substring(0, 3) == "4.0")
+                {
+                    sendMethod.Invoke(message, BindingFlags.Instance | BindingFlags.NonPublic, null,
+                        new object[]
+                        {
+                            _mailWriter,
+                            true
+                        }, null);
+                }
+                else
+                {
+                    sendMethod.Invoke(message, BindingFlags.Instance | BindingFlags.NonPublic, null,
+                        new object[]
+                        {
+                            _mailWriter,
+                            true,
+                            true
+                        }, null);
+                }
+                MethodInfo closeMethod = _mailWriter.GetType()
+                    .GetMethod("Close", BindingFlags.Instance | BindingFlags.NonPublic);
+                closeMethod.Invoke(_mailWriter, BindingFlags.Instance | BindingFlags.NonPublic, null,
+                    new object[]
+                    {
+                    }, null);
+            }
+        }
+    }
+}
