@@ -156,7 +156,7 @@ namespace MailSend
                 {
                     var message = "指定されたパスを見つけることができません。";
                     Console.WriteLine(message);
-                    LogFile.Instance.Write(LogFile.Level.ERROR, message + "(" + paramEml + ")", null);
+                    LogFile.Instance.Write(LogFile.Level.Error, message + "(" + paramEml + ")", null);
                     Environment.ExitCode = 3;
                 }
                 if ((emlFiles != null) && (0 < emlFiles.Count()))

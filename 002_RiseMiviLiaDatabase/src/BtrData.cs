@@ -914,7 +914,7 @@ namespace Rise.MiviLia.Database {
 						throw new Exception(errorMessage);
 				}
 			} catch (Exception ex) {
-				LogFile.Instance.Write(LogFile.Level.ERROR, @"データベースのオープンに失敗しました。" + ex.Message, this);
+				LogFile.Instance.Write(LogFile.Level.Error, @"データベースのオープンに失敗しました。" + ex.Message, this);
 				return false;
 			}
 			return true;

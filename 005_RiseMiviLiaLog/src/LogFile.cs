@@ -36,7 +36,7 @@ public sealed class LogFile
     public enum Level
     {
         Debug = 0,
-        Info = 1,
+        Informational = 1,
         Warning = 2,
         Error = 3,
         Fatal = 4
@@ -77,7 +77,7 @@ public sealed class LogFile
 
     private string LastMsg;
 
-    public void Write(Level level, string message, object caller)
+    public void Write(Level level, string message, object caller = null)
     {
         if (LastMsg == message)
         {

@@ -12,6 +12,20 @@ namespace MailMessageExtension
         {
             Assembly assembly = typeof(SmtpClient).Assembly;
             Type _mailWriterType = assembly.GetType("System.Net.Mail.MailWriter");
+            // MailWriterの無い環境(Mono)では、SmtpClientのピックアップフォルダーへの配信で保存する
+            if (_mailWriterType == null)
+            {
+                string pickupFolder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+                Directory.CreateDirectory(pickupFolder);
+                using (SmtpClient client = new SmtpClient { DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory, PickupDirectoryLocation = pickupFolder })
+                {
+                    client.Send(message);
+                }
+                File.Delete(fileName);
+                File.Move(Directory.GetFiles(pickupFolder)[0], fileName);
+                Directory.Delete(pickupFolder);
+                return;
+            }
             using (FileStream _fileStream = new FileStream(fileName, FileMode.Create))
             {
                 // レジストリからフレームワークのバージョンを取得

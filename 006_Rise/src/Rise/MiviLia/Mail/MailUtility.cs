@@ -24,6 +24,17 @@ namespace Rise.MiviLia.Mail
       /// <summary>ISO-2022-JPエンコード</summary>
       private const string ENCODE_NAME = "ISO-2022-JP";  
 
+      /// <summary>処理結果（MailSendの終了コード）</summary>
+      public enum eResult
+      {
+         /// <summary>コマンドの構文・送信先の指定誤り</summary>
+         err_arg_config = 160,
+         /// <summary>メールの送信失敗</summary>
+         err_mail_send = 161,
+         /// <summary>送信履歴の保存失敗</summary>
+         err_mail_receivedinsert = 162,
+      }
+
       #region メールコマンド解析
       /// <summary>メールコマンドラインを解析する</summary>
       public static string[] ParseCommandLine(string commandLine, string[] separators)
