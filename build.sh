@@ -3,7 +3,6 @@
 set -e
 cd "$(dirname "$0")"
 dotnet build MailSuite.slnx -nologo -v q
-make -s -C stubs/btrieve OUT="$PWD/Bin"
 mkdir -p Database
 cp -rn sample/Database/. Database/
 printf '[Global]\r\nDATABASE=%s\r\n' "$PWD/Database" > TrioV3.ini

@@ -366,6 +366,26 @@ namespace Rise.MiviLia.Database
         }
 
         /// <summary>
+        /// レコード取得で使用するオペレーションコードです。
+        /// </summary>
+        public enum Command
+        {
+            GetEqual = 5,
+            GetNext = 6,
+        }
+
+        /// <summary>
+        /// オペレーションの結果コードです。
+        /// </summary>
+        public static class ErrorCode
+        {
+            /// <summary>
+            /// 正常終了
+            /// </summary>
+            public const int SUCCESS = 0;
+        }
+
+        /// <summary>
         /// データベースを開く際のモードを指定するコードです。
         /// </summary>
         public enum OpenOperationCode

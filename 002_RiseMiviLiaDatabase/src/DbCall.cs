@@ -12,6 +12,17 @@ namespace Rise.MiviLia.Database
         private const int KEY_BUFFER_LENGTH = 255;
         private const int DB_FILE_MAX_COUNT = 99;
 
+        /// <summary>
+        /// GetDataで指定する取得操作コードです。
+        /// </summary>
+        public static class GetDataType
+        {
+            /// <summary>
+            /// 指定キー以下で最大のレコードを取得する(Get Less Than or Equal)
+            /// </summary>
+            public const int Previous = 11;
+        }
+
         private string dbPath;
         private EngineType engine;
         private byte[][] m_bytePosBlock;
@@ -59,7 +70,7 @@ namespace Rise.MiviLia.Database
         {
             string filepath = Path.Combine(dbPath, DbSpec.BtrFiles[dbNo]);
             Byte[] ret = new Byte[0];
-            Byte[] nc = System.Text.Encoding.GetEncoding("Shift_JIS").GetBytes(filepath);
+            Byte[] nc = System.Text.Encoding.GetEncoding("Shift_JIS").GetBytes(filepath + "\0");
             short len = 0;
             int rb = BTRCALL(0, m_bytePosBlock[(int)dbNo], ret, ref len, nc, KEY_BUFFER_LENGTH, (short)nMode);
             return rb;

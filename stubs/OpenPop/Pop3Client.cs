@@ -23,7 +23,18 @@ namespace OpenPop.Pop3
         {
             try
             {
-                client.Connect(hostname, port, useSsl ? SecureSocketOptions.SslOnConnect : SecureSocketOptions.None);
+                // 接続は同期のソケットで行う（呼び出し元のタイマーがスレッドプールを塞いでいても待たされないように）
+                Socket socket = new Socket(SocketType.Stream, ProtocolType.Tcp);
+                try
+                {
+                    socket.Connect(hostname, port);
+                }
+                catch (SocketException)
+                {
+                    socket.Dispose();
+                    throw;
+                }
+                client.Connect(socket, hostname, port, useSsl ? SecureSocketOptions.SslOnConnect : SecureSocketOptions.None);
             }
             catch (Exception e) when (e is SocketException || e is TimeoutException)
             {

@@ -1,0 +1,38 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace Rise.MiviLia.Database.Table
+{
+    [Serializable]
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
+    public struct PHOTO
+    {
+        // [collDataType=adChar] size=21 default=NULL
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = (2*10+1))]
+        public string ID;
+        // [collDataType=adChar] size=11 default=NULL
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 11)]
+        public string PhotoNo;
+        // [collDataType=adUnsignedTinyInt] size=1 default=NULL
+        public byte bIsDelete;
+    }
+    [Serializable]
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
+    public struct PHOTO_KEY1
+    {
+        // [collDataType=adChar] size=21 default=NULL
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = (2*10+1))]
+        public string ID;
+        // [collDataType=adChar] size=11 default=NULL
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 11)]
+        public string PhotoNo;
+    }
+    [Serializable]
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
+    public struct PHOTO_KEY2
+    {
+        // [collDataType=adChar] size=21 default=NULL
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = (2*10+1))]
+        public string ID;
+    }
+}
