@@ -1,0 +1,148 @@
+using System;
+using System.IO;
+using System.Linq;
+using Rise.MiviLia.Database;
+using Rise.MiviLia.Database.Table;
+using Rise.MiviLia.Utility;
+using Xunit;
+
+namespace MailSuite.Tests
+{
+    /// <summary>MailSend / MailDraft をプロセスとして一時インストールで実行する</summary>
+    public class MailSendTests
+    {
+        private static string Subject(OpenPop.Mime.Message message)
+        {
+            return message.Headers.Subject;
+        }
+
+        [Fact]
+        public void SendsMailAndNumbersHistory()
+        {
+            using (TestInstall install = new TestInstall())
+            {
+                for (int i = 1; i <= 2; i++)
+                {
+                    ProcessResult result = install.Mono("MailSend.exe", "/TO:a@localhost,b@localhost /SUBJECT:診察のご案内 " + i + " /BODY:明日は10時からです。 /PATIENTID:P01 /STAFFID:S01");
+                    Assert.True(result.ExitCode == 0, result.Output + result.Error);
+                }
+
+                OpenPop.Mime.Message[] messages = TestInstall.MailboxMessages();
+                Assert.Equal(new[] { "診察のご案内 1", "診察のご案内 2" }, messages.Select(Subject).OrderBy(s => s));
+                Assert.Equal("明日は10時からです。", messages[0].FindFirstPlainTextVersion().GetBodyAsText().Trim());
+                Assert.Equal(2, messages[0].ToMailMessage().To.Count);
+
+                // 送信したメールは患者フォルダーにメール番号で保存される
+                string patientFolder = Path.Combine(install.Database, "Mail", "P01");
+                Assert.Equal(new[] { "0000000001.eml", "0000000002.eml" }, Directory.GetFiles(patientFolder).Select(Path.GetFileName).OrderBy(s => s));
+
+                // 送受信履歴の最後の行
+                using (DbCall db = new DbCall(install.Database, EngineType.SQLite))
+                {
+                    Assert.Equal(0, db.Open(DbSpec.No.SentAndReceived, 0));
+                    object data = new object();
+                    Assert.Equal(0, db.GetData(DbSpec.No.SentAndReceived, DbCall.GetDataType.Previous, ref data, typeof(SENTANDRECEIVED), new SENTANDRECEIVED_KEY1 { ID = "9999999999" }, 0));
+                    SENTANDRECEIVED last = (SENTANDRECEIVED)data;
+                    Assert.Equal("0000000002", last.ID);
+                    Assert.Equal("0000000002", last.MailNo);
+                    Assert.Equal("P01", last.PatientID);
+                    Assert.Equal("S01", last.StaffID);
+                }
+            }
+        }
+
+        [Fact]
+        public void HelpAndErrors()
+        {
+            using (TestInstall install = new TestInstall())
+            {
+                ProcessResult help = install.Mono("MailSend.exe", "/?");
+                Assert.Equal(0, help.ExitCode);
+                Assert.Contains("/EML:[File or Dir]", help.Output);
+
+                ProcessResult syntax = install.Mono("MailSend.exe", "");
+                Assert.Equal(160, syntax.ExitCode);
+                Assert.Contains("コマンドの構文が誤っています。", syntax.Output);
+
+                ProcessResult noTo = install.Mono("MailSend.exe", "/SUBJECT:件名 /BODY:本文");
+                Assert.Equal(160, noTo.ExitCode);
+
+                ProcessResult noPath = install.Mono("MailSend.exe", "/EML:" + Path.Combine(install.Root, "none"));
+                Assert.Equal(3, noPath.ExitCode);
+
+                // 送受信履歴のファイルが無い場合は送信後に履歴の保存で失敗する
+                File.Delete(Path.Combine(install.Database, DbSpec.BtrFiles[DbSpec.No.SentAndReceived]));
+                ProcessResult noHistory = install.Mono("MailSend.exe", "/TO:a@localhost /SUBJECT:件名 /BODY:本文 /PATIENTID:P01 /STAFFID:S01");
+                Assert.Equal(162, noHistory.ExitCode);
+                Assert.Single(TestInstall.Mailbox());
+
+                // 送信できない場合はログに残して終了コード161
+                IniFileUtility.Instance.SetProfileInt("EMail", "SMTP_Port", 2, install.IniFile);
+                ProcessResult sendError = install.Mono("MailSend.exe", "/TO:a@localhost /SUBJECT:件名 /BODY:本文");
+                Assert.Equal(161, sendError.ExitCode);
+                string log = Directory.GetFiles(Path.Combine(install.Database, "Mail", "Log", "Send")).Select(File.ReadAllText).Single();
+                Assert.Contains("[ERROR]  - メールの送信に失敗しました。", log);
+            }
+        }
+
+        [Fact]
+        public void SendOptions()
+        {
+            using (TestInstall install = new TestInstall())
+            {
+                // POP before SMTP、SMTP認証（ID・パスワードの省略時は受信用を使う）
+                IniFileUtility.Instance.SetProfileInt("EMail", "POPBeforeSMTP", 1, install.IniFile);
+                IniFileUtility.Instance.SetProfileInt("EMail", "SmtpAttach", 1, install.IniFile);
+                Assert.Equal(0, install.Mono("MailSend.exe", "/TO:a@localhost /SUBJECT:認証 /BODY:本文").ExitCode);
+
+                // 認証に失敗すると送信できない
+                IniFileUtility.Instance.SetProfileString("EMail", "SmtpUserId", "clinic@localhost", install.IniFile);
+                IniFileUtility.Instance.SetProfileString("EMail", "SmtpPassword", "wrong", install.IniFile);
+                Assert.Equal(161, install.Mono("MailSend.exe", "/TO:a@localhost /SUBJECT:失敗 /BODY:本文").ExitCode);
+
+                // ポート465は System.Web.Mail で送信する（本文のエンコードはUTF-8）
+                IniFileUtility.Instance.SetProfileString("EMail", "SmtpPassword", "secret", install.IniFile);
+                IniFileUtility.Instance.SetProfileInt("EMail", "SMTP_Port", 465, install.IniFile);
+                IniFileUtility.Instance.SetProfileInt("EMail", "BodyEncodingID", 1, install.IniFile);
+                Assert.Equal(0, install.Mono("MailSend.exe", "/TO:a@localhost /SUBJECT:ポート465 /BODY:本文です").ExitCode);
+
+                string[] mails = TestInstall.Mailbox();
+                Assert.Equal(2, mails.Length);
+                string mail465 = mails.Single(m => m.Contains("X-Mailer") || !m.Contains("iso-2022-jp"));
+                Assert.Contains("utf-8", mail465.ToLower());
+            }
+        }
+
+        [Fact]
+        public void DraftsAreSentFromEmlFolder()
+        {
+            using (TestInstall install = new TestInstall())
+            {
+                Assert.Equal(0, install.Mono("MailDraft.exe", "/TO:a@localhost /SUBJECT:下書き1 /BODY:本文1 /PATIENTID:P01 /STAFFID:S01 /ITEMID:11").ExitCode);
+                Assert.Equal(0, install.Mono("MailDraft.exe", "/TO:b@localhost /SUBJECT:下書き2 /BODY:本文2 /PATIENTID:P02 /STAFFID:S01 /ITEMID:12").ExitCode);
+                string draftFolder = Path.Combine(install.Database, "Mail", "Draft");
+                string[] drafts = Directory.GetFiles(draftFolder, "*.eml");
+                Assert.Equal(2, drafts.Length);
+                string draft = drafts.Select(File.ReadAllText).Single(d => d.Contains("X-ItemID: 11"));
+                Assert.Contains("X-PatientID: P01", draft);
+                Assert.Contains("X-StaffID: S01", draft);
+
+                ProcessResult result = install.Mono("MailSend.exe", "/EML:" + draftFolder);
+                Assert.True(result.ExitCode == 0, result.Output + result.Error);
+                Assert.Empty(Directory.GetFiles(draftFolder, "*.eml"));
+                Assert.Equal(new[] { "11", "12" }, File.ReadAllLines(Path.Combine(draftFolder, "send.log")).OrderBy(s => s));
+                Assert.Equal(new[] { "下書き1", "下書き2" }, TestInstall.MailboxMessages().Select(Subject).OrderBy(s => s));
+                Assert.True(File.Exists(Path.Combine(install.Database, "Mail", "P01", "0000000001.eml")));
+                Assert.True(File.Exists(Path.Combine(install.Database, "Mail", "P02", "0000000002.eml")));
+
+                // /UNSAVE: 履歴も患者フォルダーへの保存もしない
+                Assert.Equal(0, install.Mono("MailDraft.exe", "/TO:a@localhost /SUBJECT:下書き3 /BODY:本文3 /PATIENTID:P03 /STAFFID:S01 /ITEMID:13").ExitCode);
+                Assert.Equal(0, install.Mono("MailSend.exe", "/EML:" + draftFolder + " /UNSAVE").ExitCode);
+                Assert.Empty(Directory.GetFiles(draftFolder, "*.eml"));
+                Assert.Contains("13", File.ReadAllLines(Path.Combine(draftFolder, "send.log")));
+                Assert.False(Directory.Exists(Path.Combine(install.Database, "Mail", "P03")));
+                Assert.Equal(3, TestInstall.Mailbox().Length);
+            }
+        }
+    }
+}
