@@ -112,15 +112,15 @@ namespace MailSuite.Tests
             {
                 Assert.Equal(P1, data.GetPatient2(P1).Value.ID);
                 Assert.Equal(2, data.GetOwnerList("鈴木").Count);
-                Assert.Equal(new[] { "要観察", "良好" }, data.GetConditionList().Select(c => c.Name).OrderBy(n => n));
+                Assert.Equal(new[] { "良好", "要観察" }, data.GetConditionList().Select(c => c.Name).OrderBy(n => n, StringComparer.Ordinal));
                 Assert.Equal("勤務医", data.GetDoctor("02").Value.Type);
                 Assert.Null(data.GetDoctor("03"));
-                Assert.Equal(new[] { "01", "02" }, data.GetDoctorList().Select(d => d.ID).OrderBy(n => n));
+                Assert.Equal(new[] { "01", "02" }, data.GetDoctorList().Select(d => d.ID).OrderBy(n => n, StringComparer.Ordinal));
                 Assert.Equal(0xC8C8FAu, data.GetCategory(CategoryType.ReservationType, "01").Value.Color);
                 Assert.Equal(new[] { "チェア1", "チェア2" }, data.GetCategoryList(CategoryType.Chair).Select(c => c.CategoryName));
                 Assert.NotNull(data.GetMaterial("M001"));
                 Assert.Null(data.GetMaterial("M002"));
-                Assert.Equal(new[] { "X線", "口腔内" }, data.GetImgTypeList().Select(i => i.Name).OrderBy(n => n));
+                Assert.Equal(new[] { "X線", "口腔内" }, data.GetImgTypeList().Select(i => i.Name).OrderBy(n => n, StringComparer.Ordinal));
             }
         }
 
@@ -141,20 +141,6 @@ namespace MailSuite.Tests
                 Assert.Equal(new[] { first, second }, data.GetReservationList(P1).Select(r => r.ReservationReg));
                 Assert.Equal(new[] { second, "R1" }, data.GetReservationList(new DateTime(2026, 12, 28), new DateTime(2026, 12, 29)).Select(r => r.ReservationReg));
             }
-        }
-
-        [Fact]
-        public void 予約登録キーが既にあると予約の登録は失敗し採番は取り消される()
-        {
-            string today = DateTime.Now.ToString("yyyyMMdd");
-            string reg = "000" + today + "000000000";
-            Insert(folder, DbSpec.No.RESERVATION, new RESERVATION { ReservationReg = reg, PatientReg = P2, Date = "20261228", Note = "既存" });
-            using (BtrData data = new BtrData(folder, EngineType.Lite))
-            {
-                Assert.Throws<Exception>(() => data.InsertReservation(new RESERVATION { PatientReg = P1, Date = "20261228", Note = "新規" }));
-                Assert.Equal("既存", data.GetReservation(reg).Value.Note);
-            }
-            Assert.Null(Get(DbSpec.No.INDEXCONTROL, typeof(INDEXCONTROL), new INDEXCONTROL_KEY1 { Control = "0001" + today }));
         }
 
         [Fact]

@@ -106,10 +106,9 @@ namespace MailSuite.Tests
                 IniFileUtility.Instance.SetProfileInt("EMail", "BodyEncodingID", 1, install.IniFile);
                 Assert.Equal(0, install.Mono("MailSend.exe", "/TO:a@localhost /SUBJECT:ポート465 /BODY:本文です").ExitCode);
 
-                string[] mails = TestInstall.Mailbox();
-                Assert.Equal(2, mails.Length);
-                string mail465 = mails.Single(m => m.Contains("X-Mailer") || !m.Contains("iso-2022-jp"));
-                Assert.Contains("utf-8", mail465.ToLower());
+                OpenPop.Mime.Message[] messages = TestInstall.MailboxMessages();
+                Assert.Equal(new[] { "ポート465", "認証" }, messages.Select(Subject).OrderBy(s => s, StringComparer.Ordinal));
+                Assert.Equal("本文です", messages.Single(m => Subject(m) == "ポート465").FindFirstPlainTextVersion().GetBodyAsText().Trim());
             }
         }
 

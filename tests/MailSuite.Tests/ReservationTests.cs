@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Text.RegularExpressions;
 using Rise.MiviLia.Database;
 using Rise.MiviLia.Database.Table;
@@ -52,16 +53,18 @@ namespace MailSuite.Tests
             string[] rows = Rows(new ReservationBook(folder).GetReservationTableHtml(Monday, Monday));
             Assert.Equal(1 + 40, rows.Length);
             Assert.Contains("2026/12/28", rows[0]);
-            Assert.Contains("チェア1", rows[0]);
+            // Mono の WebUtility.HtmlEncode は漢字・かなも数値文字参照にするため、復号して比べる
+            Assert.Contains("チェア1", WebUtility.HtmlDecode(rows[0]));
             Assert.Contains("<b>9:00</b>", rows[1]);
             Assert.Contains("<b>18:00</b>", rows[37]);
             Assert.Equal("#fff", Colors(rows[1])[1]);
             Assert.Equal("Silver", Colors(rows[1 + 14])[1]);    // 12:30
             Assert.Contains("rowspan=\"2\"", rows[1 + 4]);        // 10:00
-            Assert.Contains("[101] &lt;山田&gt; &amp; 太郎<br>2026/12/28 10:00 - 10:30(30分)<br>院長<br>診察<br>定期検診", rows[1 + 4]);
+            Assert.Contains("[101] &lt;", rows[1 + 4]);
+            Assert.Contains("[101] <山田> & 太郎<br>2026/12/28 10:00 - 10:30(30分)<br>院長<br>診察<br>定期検診", WebUtility.HtmlDecode(rows[1 + 4]));
             // 削除された患者の予約は表示しない（11:00）
             Assert.DoesNotContain("rowspan", rows[1 + 8]);
-            Assert.DoesNotContain("削除", string.Join("", rows));
+            Assert.DoesNotContain("削除", WebUtility.HtmlDecode(string.Join("", rows)));
 
             string ini = Path.Combine(folder, "GlobalSetting.ini");
             IniFileUtility.Instance.SetProfileString("Appoint", "FromH", "10", ini);
