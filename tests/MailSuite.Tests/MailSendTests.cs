@@ -131,8 +131,9 @@ namespace MailSuite.Tests
                 Assert.Empty(Directory.GetFiles(draftFolder, "*.eml"));
                 Assert.Equal(new[] { "11", "12" }, File.ReadAllLines(Path.Combine(draftFolder, "send.log")).OrderBy(s => s));
                 Assert.Equal(new[] { "下書き1", "下書き2" }, TestInstall.MailboxMessages().Select(Subject).OrderBy(s => s));
-                Assert.True(File.Exists(Path.Combine(install.Database, "Mail", "P01", "0000000001.eml")));
-                Assert.True(File.Exists(Path.Combine(install.Database, "Mail", "P02", "0000000002.eml")));
+                // 送信順にメール番号が振られ、各患者フォルダーに保存される
+                Assert.Equal(new[] { "0000000001.eml", "0000000002.eml" }, new[] { "P01", "P02" }
+                    .SelectMany(p => Directory.GetFiles(Path.Combine(install.Database, "Mail", p))).Select(Path.GetFileName).OrderBy(s => s));
 
                 // /UNSAVE: 履歴も患者フォルダーへの保存もしない
                 Assert.Equal(0, install.Mono("MailDraft.exe", "/TO:a@localhost /SUBJECT:下書き3 /BODY:本文3 /PATIENTID:P03 /STAFFID:S01 /ITEMID:13").ExitCode);
