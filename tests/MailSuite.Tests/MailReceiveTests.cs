@@ -22,6 +22,7 @@ namespace MailSuite.Tests
             config.Load();
             string oldFolder = config.DatabaseFolder;
             ushort oldPort = config.PopPort;
+            ushort oldSpan = config.ReceiveSpan;
             config.DatabaseFolder = database;
             config.MailAddress = "clinic@localhost";
             config.PopServer = config.SmtpServer = "127.0.0.1";
@@ -40,7 +41,7 @@ namespace MailSuite.Tests
             {
                 config.DatabaseFolder = oldFolder;
                 config.PopPort = oldPort;
-                config.ReceiveSpan = 10;
+                config.ReceiveSpan = oldSpan;
                 config.Save();
             }
         }
