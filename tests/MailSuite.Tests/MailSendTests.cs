@@ -16,6 +16,14 @@ namespace MailSuite.Tests
             return message.Headers.Subject;
         }
 
+        /// <summary>保存されたメールの件名と差出人名は与えたとおりに読める</summary>
+        private static void AssertSaved(string file, string subject)
+        {
+            OpenPop.Mime.Message message = TestInstall.LoadMessage(file);
+            Assert.Equal(subject, Subject(message));
+            Assert.Equal("さくら動物病院", message.ToMailMessage().From.DisplayName);
+        }
+
         [Fact]
         public void SendsMailAndNumbersHistory()
         {
@@ -35,6 +43,7 @@ namespace MailSuite.Tests
                 // 送信したメールは患者フォルダーにメール番号で保存される
                 string patientFolder = Path.Combine(install.Database, "Mail", "P01");
                 Assert.Equal(new[] { "0000000001.eml", "0000000002.eml" }, Directory.GetFiles(patientFolder).Select(Path.GetFileName).OrderBy(s => s));
+                AssertSaved(Path.Combine(patientFolder, "0000000002.eml"), "診察のご案内 2");
 
                 // 送受信履歴の最後の行
                 using (DbCall db = new DbCall(install.Database, EngineType.SQLite))
@@ -125,6 +134,10 @@ namespace MailSuite.Tests
                 string draft = drafts.Select(File.ReadAllText).Single(d => d.Contains("X-ItemID: 11"));
                 Assert.Contains("X-PatientID: P01", draft);
                 Assert.Contains("X-StaffID: S01", draft);
+                foreach (string file in drafts)
+                {
+                    AssertSaved(file, File.ReadAllText(file).Contains("X-ItemID: 11") ? "下書き1" : "下書き2");
+                }
 
                 ProcessResult result = install.Mono("MailSend.exe", "/EML:" + draftFolder);
                 Assert.True(result.ExitCode == 0, result.Output + result.Error);
@@ -134,6 +147,7 @@ namespace MailSuite.Tests
                 // 送信順にメール番号が振られ、各患者フォルダーに保存される
                 Assert.Equal(new[] { "0000000001.eml", "0000000002.eml" }, new[] { "P01", "P02" }
                     .SelectMany(p => Directory.GetFiles(Path.Combine(install.Database, "Mail", p))).Select(Path.GetFileName).OrderBy(s => s));
+                AssertSaved(Directory.GetFiles(Path.Combine(install.Database, "Mail", "P01")).Single(), "下書き1");
 
                 // /UNSAVE: 履歴も患者フォルダーへの保存もしない
                 Assert.Equal(0, install.Mono("MailDraft.exe", "/TO:a@localhost /SUBJECT:下書き3 /BODY:本文3 /PATIENTID:P03 /STAFFID:S01 /ITEMID:13").ExitCode);

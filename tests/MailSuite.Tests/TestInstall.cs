@@ -100,7 +100,16 @@ namespace MailSuite.Tests
         public static OpenPop.Mime.Message[] MailboxMessages()
         {
             return new[] { "new", "cur" }.SelectMany(sub => Directory.GetFiles(Path.Combine(MailDir, sub)))
-                .Select(f => { using (FileStream s = File.OpenRead(f)) { return OpenPop.Mime.Message.Load(s); } }).ToArray();
+                .Select(LoadMessage).ToArray();
+        }
+
+        /// <summary>emlファイルを OpenPop の代替で読み込む</summary>
+        public static OpenPop.Mime.Message LoadMessage(string file)
+        {
+            using (FileStream stream = File.OpenRead(file))
+            {
+                return OpenPop.Mime.Message.Load(stream);
+            }
         }
 
         public void Dispose()
