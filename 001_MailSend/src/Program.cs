@@ -173,6 +173,7 @@ namespace MailSend
                             Console.WriteLine(s);
                             WriteErrorLog(s);
                         }
+                        Environment.ExitCode = (int)MailUtility.eResult.err_mail_send;
                         return;
                     }
                 }

@@ -867,11 +867,15 @@ namespace Rise.MiviLia.Database {
 				}
 
 				// 予約登録キーを生成する
-				reservation.ReservationReg = string.Format("000{0}{1:D9}", DateTime.Now.ToString("yyyyMMdd"), index);
+				reservation.ReservationReg = string.Format("000{0}{1:D9}", key.Substring(4), index);
 				// 予約情報レコードを生成する
 				object reservationObj = reservation;
 				// RESERVATIONに挿入する
-				dbCall.InsertData(DbSpec.No.RESERVATION, ref reservationObj, typeof (RESERVATION));
+				status = dbCall.InsertData(DbSpec.No.RESERVATION, ref reservationObj, typeof (RESERVATION));
+				if (status != Btrieve.ErrorCode.SUCCESS) {
+					// 挿入失敗時は例外を発生させて処理abort
+					throw new Exception(string.Format("予約情報の挿入に失敗しました。(Status:{0} {1})", status, Btrieve.ErrorMessage[status]));
+				}
 
 				// コミットを実行し、トランザクション処理を正常終了する
 				dbCall.EndTransaction();
@@ -892,9 +896,10 @@ namespace Rise.MiviLia.Database {
 		private bool OpenDB(DbSpec.No dbNo, Btrieve.OpenOperationCode mode, out string errorMessage) {
 			errorMessage = "";
 
-			// 既にオープンしている場合は処理を終了
+			// 既にオープンしている場合は処理を終了（排他的オープンの要求時は閉じてオープンし直す）
 			if (openedDbNo != null && openedDbNo.Contains(dbNo)) {
-				return true;
+				if (mode != Btrieve.OpenOperationCode.Exclusive) return true;
+				CloseDB(dbNo);
 			}
 
 			try {

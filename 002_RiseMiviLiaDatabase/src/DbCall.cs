@@ -72,7 +72,7 @@ namespace Rise.MiviLia.Database
             Byte[] ret = new Byte[0];
             Byte[] nc = System.Text.Encoding.GetEncoding("Shift_JIS").GetBytes(filepath + "\0");
             short len = 0;
-            int rb = BTRCALL(0, m_bytePosBlock[(int)dbNo], ret, ref len, nc, KEY_BUFFER_LENGTH, (short)nMode);
+            int rb = BTRCALL(0, m_bytePosBlock[(int)dbNo], ret, ref len, nc, (short)nc.Length, (short)nMode);
             return rb;
         }
 

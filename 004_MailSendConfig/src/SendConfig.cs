@@ -109,8 +109,9 @@ namespace MailSendConfig
                     {
                         if (instance == null)
                         {
-                            instance = new SendConfig();
-                            instance.Load();
+                            SendConfig config = new SendConfig();
+                            config.Load();
+                            instance = config;
                         }
                     }
                 }

@@ -24,8 +24,9 @@ namespace MailSendConfig
                     {
                         if (instance == null)
                         {
-                            instance = new SendConfig_XML();
-                            instance.Load();
+                            SendConfig_XML config = new SendConfig_XML();
+                            config.Load();
+                            instance = config;
                         }
                     }
                 }

@@ -152,7 +152,7 @@ public sealed class LogFile
         }
         try
         {
-            var lines = File.ReadAllLines(path);
+            var lines = File.Exists(path) ? File.ReadAllLines(path) : new string[0];
             if (lines.Length > 0)
             {
                 string log = string.Format("{0} [{1}] {2} - {3}", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff"), level.ToString().ToUpper(), strCaller, message);

@@ -211,10 +211,9 @@ namespace Rise.MiviLia.Reservation
                 List<CATEGORY> chairs = btrData.GetCategoryList(CategoryType.Chair);
                 List<CATEGORY> categories = btrData.GetCategoryList(CategoryType.ReservationType);
 
-                this.rowspanCounts = new int[chairs.Count];
-
                 for (DateTime date = beginDate; date <= endDate; date = date.AddDays(1))
                 {
+                    this.rowspanCounts = new int[chairs.Count];
                     stringBuilder.Append("<tr>");
 
                     stringBuilder.Append("<td style=\"background-color: #ccc; border: 2px ridge #999; padding: 3px;\">");

@@ -5,6 +5,7 @@
  * afresh and writes at once, so several processes can use the files one after another.
  * Operations: open 0, close 1, insert 2, update 3, delete 4, get equal 5, next 6, previous 7,
  * greater 8, greater-or-equal 9, less 10, less-or-equal 11, begin/end/abort transaction 19/20/21.
+ * A file opened read-only (mode -2, the key number of the open) refuses insert, update and delete with 46.
  */
 #include <stdlib.h>
 #include <string.h>
@@ -18,7 +19,7 @@
 #define MAXFILES 256
 
 /* kept in the caller's 128-byte position block */
-struct pos { char magic[4]; int file, cur, key; };
+struct pos { char magic[4]; int file, cur, key, mode; };
 
 struct table { struct btr_hdr h; int fd, slot; long n; unsigned char *d; };
 
@@ -194,7 +195,7 @@ static int duplicate(struct table *t, const unsigned char *r, long skip)
     return 0;
 }
 
-static int openfile(struct pos *p, const char *name)
+static int openfile(struct pos *p, const char *name, short mode)
 {
     char full[PATH_MAX];
     struct table t;
@@ -213,6 +214,7 @@ static int openfile(struct pos *p, const char *name)
     p->file = i;
     p->cur = -1;
     p->key = 0;
+    p->mode = mode;
     return 0;
 }
 
@@ -292,7 +294,7 @@ int BTRCALL(unsigned int op, void *posBlock, void *dataBuf, short *dataLen, void
 
     switch (op) {
     case 0:
-        return openfile(p, keyBuf);
+        return openfile(p, keyBuf, keyNo);
     case 1:
         if (memcmp(p->magic, "BST1", 4)) return 3;
         memset(p, 0, sizeof *p);
@@ -308,6 +310,7 @@ int BTRCALL(unsigned int op, void *posBlock, void *dataBuf, short *dataLen, void
         return 0;
     case 2: case 3: case 4: case 5: case 6: case 7: case 8: case 9: case 10: case 11:
         if (memcmp(p->magic, "BST1", 4)) return 3;
+        if (op <= 4 && p->mode == -2) return 46;
         return recordop(op, p, dataBuf, dataLen, keyBuf, keyLen, keyNo);
     default:
         return 1;

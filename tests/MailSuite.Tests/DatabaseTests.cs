@@ -132,6 +132,8 @@ namespace MailSuite.Tests
                 new RESERVATION { ReservationReg = "R2", PatientReg = P2, Date = "20261230", FromTime = "0900", ToTime = "0930" });
             using (BtrData data = new BtrData(folder, EngineType.Lite))
             {
+                // 読み取り専用でオープンした後も登録できる
+                Assert.Equal("20261229", data.GetReservation("R1").Value.Date);
                 data.InsertReservation(new RESERVATION { PatientReg = P1, Date = "20261227", FromTime = "1000", ToTime = "1030", ChairID = "01", Note = "定期検診" });
                 data.InsertReservation(new RESERVATION { PatientReg = P1, Date = "20261228", FromTime = "1100", ToTime = "1130", ChairID = "01" });
                 string first = "000" + today + "000000000";
@@ -140,6 +142,10 @@ namespace MailSuite.Tests
                 Assert.Equal("20261228", data.GetReservation(second).Value.Date);
                 Assert.Equal(new[] { first, second }, data.GetReservationList(P1).Select(r => r.ReservationReg));
                 Assert.Equal(new[] { second, "R1" }, data.GetReservationList(new DateTime(2026, 12, 28), new DateTime(2026, 12, 29)).Select(r => r.ReservationReg));
+
+                // 採番した予約登録キーが既にある場合は登録に失敗し例外
+                Insert(folder, DbSpec.No.RESERVATION, new RESERVATION { ReservationReg = "000" + today + "000000002", PatientReg = P2, Date = "20261231" });
+                Assert.Throws<Exception>(() => data.InsertReservation(new RESERVATION { PatientReg = P1, Date = "20261231", FromTime = "0900", ToTime = "0930", ChairID = "01" }));
             }
         }
 

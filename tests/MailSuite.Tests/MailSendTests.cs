@@ -104,6 +104,29 @@ namespace MailSuite.Tests
                 IniFileUtility.Instance.SetProfileInt("EMail", "SmtpAttach", 1, install.IniFile);
                 Assert.Equal(0, install.Mono("MailSend.exe", "/TO:a@localhost /SUBJECT:認証 /BODY:本文").ExitCode);
 
+                // POP3 over SSL のポートにも POP before SMTP でログインする（サーバーの自己署名証明書は子プロセスだけが信頼する）
+                string mailServer = Path.GetDirectoryName(TestInstall.MailDir);
+                string certificate = Path.Combine(mailServer, "pop3s.crt");
+                string trust = Directory.CreateDirectory(Path.Combine(install.Root, ".mono", "new-certs", "Trust")).FullName;
+                File.Copy(certificate, Path.Combine(trust, TestInstall.Run("openssl", "x509 -hash -noout -in " + certificate).Output.Trim() + ".0"));
+                Func<int> tlsLogins = () => File.ReadAllLines(Path.Combine(mailServer, "dovecot.log")).Count(l => l.Contains("Login: user=<clinic@localhost>") && l.Contains(", TLS,"));
+                int logins = tlsLogins();
+                IniFileUtility.Instance.SetProfileInt("EMail", "POP_SSL", 1, install.IniFile);
+                IniFileUtility.Instance.SetProfileInt("EMail", "POP3_Port", 1995, install.IniFile);
+                string configHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", install.Root);
+                try
+                {
+                    Assert.Equal(0, install.Mono("MailSend.exe", "/TO:a@localhost /SUBJECT:SSL /BODY:本文").ExitCode);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
+                }
+                Assert.Equal(logins + 1, tlsLogins());
+                IniFileUtility.Instance.SetProfileInt("EMail", "POP_SSL", 0, install.IniFile);
+                IniFileUtility.Instance.SetProfileInt("EMail", "POP3_Port", 1110, install.IniFile);
+
                 // 認証に失敗すると送信できない
                 IniFileUtility.Instance.SetProfileString("EMail", "SmtpUserId", "clinic@localhost", install.IniFile);
                 IniFileUtility.Instance.SetProfileString("EMail", "SmtpPassword", "wrong", install.IniFile);
@@ -116,7 +139,7 @@ namespace MailSuite.Tests
                 Assert.Equal(0, install.Mono("MailSend.exe", "/TO:a@localhost /SUBJECT:ポート465 /BODY:本文です").ExitCode);
 
                 OpenPop.Mime.Message[] messages = TestInstall.MailboxMessages();
-                Assert.Equal(new[] { "ポート465", "認証" }, messages.Select(Subject).OrderBy(s => s, StringComparer.Ordinal));
+                Assert.Equal(new[] { "SSL", "ポート465", "認証" }, messages.Select(Subject).OrderBy(s => s, StringComparer.Ordinal));
                 Assert.Equal("本文です", messages.Single(m => Subject(m) == "ポート465").FindFirstPlainTextVersion().GetBodyAsText().Trim());
             }
         }
@@ -156,6 +179,13 @@ namespace MailSuite.Tests
                 Assert.Contains("13", File.ReadAllLines(Path.Combine(draftFolder, "send.log")));
                 Assert.False(Directory.Exists(Path.Combine(install.Database, "Mail", "P03")));
                 Assert.Equal(3, TestInstall.Mailbox().Length);
+
+                // 送信後に送受信履歴を保存できない場合は、送信できなかったファイルとして表示し終了コード161
+                Assert.Equal(0, install.Mono("MailDraft.exe", "/TO:a@localhost /SUBJECT:下書き4 /BODY:本文4 /PATIENTID:P04 /STAFFID:S01 /ITEMID:14").ExitCode);
+                File.Delete(Path.Combine(install.Database, DbSpec.BtrFiles[DbSpec.No.SentAndReceived]));
+                ProcessResult noHistory = install.Mono("MailSend.exe", "/EML:" + draftFolder);
+                Assert.Equal(161, noHistory.ExitCode);
+                Assert.Contains(Directory.GetFiles(draftFolder, "*.eml").Single(), noHistory.Output);
             }
         }
     }

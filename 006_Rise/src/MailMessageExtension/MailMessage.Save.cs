@@ -38,6 +38,8 @@ namespace MailMessageExtension
                     version = (string)clientKey.GetValue("Version");
                 else
                     throw new Exception(".NET Framework 4がインストールされていません。");
+                if (fullKey != null) fullKey.Close();
+                if (clientKey != null) clientKey.Close();
 
                 // バージョン4.0ならSendの引数は2つ
                 // バージョン4.5以上ならSendの引数は3つ

@@ -110,14 +110,10 @@ namespace Rise.MiviLia.Mail
             //Pop Before Smtp認証 ※ Pop接続を確認できれば、Smtpは使えるようになる
             if (Config.PopBeforeSmtp)
             {
-                using (System.Net.Sockets.TcpClient tcp = new System.Net.Sockets.TcpClient())
+                using (Pop3Client pop = new Pop3Client())
                 {
-                    tcp.Connect(Config.PopServer, Config.PopPort);
-                    using (StreamWriter sw = new StreamWriter(tcp.GetStream()))
-                    {
-                        sw.Write("USER " + Config.PopUserId + "\nPASS " + Config.PopPassword + "\nQUIT\n");
-                    }
-                    tcp.Close();
+                    pop.Connect(Config.PopServer, Config.PopPort, Config.PopSSL);
+                    pop.Authenticate(Config.PopUserId, Config.PopPassword);
                 }
             }            
 

@@ -301,7 +301,7 @@ namespace Rise.MiviLia.Mail
                                 replyMessage = "取得する予約簿の日付が指定されていません。";
                                 log.Write(LogFile.Level.Error, replyMessage, null);
                                 client.SendMail(title, message, replyMessage, false);
-                                return;
+                                continue;
                             }
 
                             //終了日が無い場合は開始日と同一
@@ -361,7 +361,7 @@ namespace Rise.MiviLia.Mail
                                 replyMessage = "取得する予約簿の日付が指定されていません。";
                                 log.Write(LogFile.Level.Error, replyMessage, null);
                                 client.SendMail(title, message, replyMessage, false);
-                                return;
+                                continue;
                             }
 
                             //終了日が無い場合は+1週間

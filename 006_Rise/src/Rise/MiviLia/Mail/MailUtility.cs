@@ -111,6 +111,8 @@ namespace Rise.MiviLia.Mail
          {
             throw new Exception(".NET Framework 4がインストールされていません。");
          }
+         if (fkey != null) fkey.Close();
+         if (ckey != null) ckey.Close();
          string newSender = MailUtility.ConvertToBase64String(sender);
          string newSubject = MailUtility.ConvertToBase64String(subject);
          if (version.Substring(0, 3) != "4.0")
@@ -172,6 +174,8 @@ namespace Rise.MiviLia.Mail
          {
             throw new Exception(".NET Framework 4がインストールされていません。");
          }
+         if (fkey != null) fkey.Close();
+         if (ckey != null) ckey.Close();
          string newSender = MailUtility.ConvertToBase64String(sender);
          string newSubject = MailUtility.ConvertToBase64String(subject);
          if (version.Substring(0, 3) != "4.0")
@@ -384,6 +388,10 @@ namespace Rise.MiviLia.Mail
                            if (!unsave)
                            {
                               sendError = !InsertSentAndReceived(db, patientId, staffId, out mailNo, logFile);
+                              if (sendError)
+                              {
+                                 errFiles.Add(file);
+                              }
                            }
                         }
                         catch (Exception e)
