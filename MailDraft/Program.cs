@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.IO;
-using System.Security.Cryptography.X509Certificates;
 
 using MailSendConfig;
 
@@ -64,7 +63,7 @@ namespace MailDraft
 			if (args == null || args.Count() == 0)
 			{
 				Console.Write("コマンドの構文が誤っています。");
-				Environment.ExitCode = 160;
+				Environment.ExitCode = (int)MailUtility.eResult.err_arg_config;
 				return;
 			}
 
@@ -84,8 +83,8 @@ namespace MailDraft
 			}
 
 			// 送信情報の読み込み
-			string mailAddress = ((Rise.MiviLia.Mail.MailConfig)SendConfig.Instance).MailAddress;
-			string sender = ((Rise.MiviLia.Mail.MailConfig)SendConfig.Instance).Sender;
+			string mailAddress = SendConfig.Instance.MailAddress;
+			string sender = SendConfig.Instance.Sender;
 			string mailTo = "";
 			string mailSubject = "";
 			string mailBody = "";

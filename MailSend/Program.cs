@@ -201,8 +201,8 @@ namespace MailSend
                 if ((!string.IsNullOrEmpty(paramPatientId)) && (!string.IsNullOrEmpty(paramStaffId)))
                 {
                     // 送受信履歴ファイルに追加
-                    string out_revmail_recv_fileName;
-                    if (!MailUtility.InsertSentAndReceived(pDatabase, paramPatientId, paramStaffId, out out_revmail_recv_fileName, log))
+                    string mailNo;
+                    if (!MailUtility.InsertSentAndReceived(pDatabase, paramPatientId, paramStaffId, out mailNo, log))
                     {
                         Console.WriteLine("送信履歴の保存に失敗しました。");
                         Environment.ExitCode = (int)MailUtility.eResult.err_mail_receivedinsert;
@@ -212,7 +212,7 @@ namespace MailSend
                     // 送信したメールをemlファイルに
                     var mailAddress = configVal.MailAddress;
                     var sender = configVal.Sender;
-                    MailUtility.SaveEmlFile(pDatabase, mailAddress, sender, paramMailTo, paramSubject, paramBody, paramPatientId, out_revmail_recv_fileName);
+                    MailUtility.SaveEmlFile(pDatabase, mailAddress, sender, paramMailTo, paramSubject, paramBody, paramPatientId, mailNo);
                 }
             }
         }
