@@ -37,7 +37,7 @@ namespace MailSendConfig
             this.txtSmtpPort = new System.Windows.Forms.TextBox();
             this.lblSmtpPort = new System.Windows.Forms.Label();
             this.txtSmtpPassword = new System.Windows.Forms.TextBox();
-            this.label3 = new System.Windows.Forms.Label();
+            this.lblSmtpServer = new System.Windows.Forms.Label();
             this.lblSmtpPassword = new System.Windows.Forms.Label();
             this.txtSmtpServer = new System.Windows.Forms.TextBox();
             this.lblSmtpUserId = new System.Windows.Forms.Label();
@@ -74,7 +74,7 @@ namespace MailSendConfig
             this.gbxSmtpConfig.Controls.Add(this.txtSmtpPort);
             this.gbxSmtpConfig.Controls.Add(this.lblSmtpPort);
             this.gbxSmtpConfig.Controls.Add(this.txtSmtpPassword);
-            this.gbxSmtpConfig.Controls.Add(this.label3);
+            this.gbxSmtpConfig.Controls.Add(this.lblSmtpServer);
             this.gbxSmtpConfig.Controls.Add(this.lblSmtpPassword);
             this.gbxSmtpConfig.Controls.Add(this.txtSmtpServer);
             this.gbxSmtpConfig.Controls.Add(this.lblSmtpUserId);
@@ -152,14 +152,14 @@ namespace MailSendConfig
             this.txtSmtpPassword.TabIndex = 10;
             this.txtSmtpPassword.UseSystemPasswordChar = true;
             // 
-            // label3
+            // lblSmtpServer
             // 
-            this.label3.AutoSize = true;
-            this.label3.Location = new System.Drawing.Point(6, 20);
-            this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(77, 12);
-            this.label3.TabIndex = 0;
-            this.label3.Text = "SMTPサーバー:";
+            this.lblSmtpServer.AutoSize = true;
+            this.lblSmtpServer.Location = new System.Drawing.Point(6, 20);
+            this.lblSmtpServer.Name = "lblSmtpServer";
+            this.lblSmtpServer.Size = new System.Drawing.Size(77, 12);
+            this.lblSmtpServer.TabIndex = 0;
+            this.lblSmtpServer.Text = "SMTPサーバー:";
             // 
             // lblSmtpPassword
             // 
@@ -420,7 +420,7 @@ namespace MailSendConfig
         private System.Windows.Forms.TextBox txtSmtpPort;
         private System.Windows.Forms.Label lblSmtpPort;
         private System.Windows.Forms.TextBox txtSmtpPassword;
-        private System.Windows.Forms.Label label3;
+        private System.Windows.Forms.Label lblSmtpServer;
         private System.Windows.Forms.Label lblSmtpPassword;
         private System.Windows.Forms.TextBox txtSmtpServer;
         private System.Windows.Forms.Label lblSmtpUserId;

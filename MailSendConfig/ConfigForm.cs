@@ -246,8 +246,6 @@ namespace MailSendConfig
             this.cbxSmtpAuthentication.CheckedChanged += this.ControlChanged;
             this.txtSmtpUserId.TextChanged += this.ControlChanged;
             this.txtSmtpPassword.TextChanged += this.ControlChanged;
-            this.txtSmtpUserId.TextChanged += this.ControlChanged;
-            this.txtSmtpPassword.TextChanged += this.ControlChanged;
         }
 
         /// <summary>

@@ -63,16 +63,16 @@ namespace MailSendConfig
             Sender = IniFileUtility.Instance.GetProfileString("EMail", "Sender", "", configFile);
             MailAddress = IniFileUtility.Instance.GetProfileString("EMail", "EmailAddress", "", configFile);
             PopServer = IniFileUtility.Instance.GetProfileString("EMail", "POP", "", configFile);
-            PopSSL = IniFileUtility.Instance.GetProfileInt("EMail", "POP_SSL", 0, configFile) == 1 ? true : false;
+            PopSSL = IniFileUtility.Instance.GetProfileInt("EMail", "POP_SSL", 0, configFile) == 1;
             PopPort = (ushort)IniFileUtility.Instance.GetProfileInt("EMail", "POP3_Port", 110, configFile);
             PopUserId = IniFileUtility.Instance.GetProfileString("EMail", "UserId", "", configFile);
             PopPassword = IniFileUtility.Instance.GetProfileString("EMail", "Password", "", configFile);
 
             SmtpServer = IniFileUtility.Instance.GetProfileString("EMail", "Stmp", "", configFile);
-            SmtpSSL = IniFileUtility.Instance.GetProfileInt("EMail", "SMTP_SSL", 0, configFile) == 1 ? true : false;
+            SmtpSSL = IniFileUtility.Instance.GetProfileInt("EMail", "SMTP_SSL", 0, configFile) == 1;
             SmtpPort = (ushort)IniFileUtility.Instance.GetProfileInt("EMail", "SMTP_Port", 25, configFile);
-            PopBeforeSmtp = IniFileUtility.Instance.GetProfileInt("EMail", "POPBeforeSMTP", 0, configFile) == 1 ? true : false;
-            SmtpAuthentication = IniFileUtility.Instance.GetProfileInt("EMail", "SmtpAttach", 0, configFile) == 1 ? true : false;
+            PopBeforeSmtp = IniFileUtility.Instance.GetProfileInt("EMail", "POPBeforeSMTP", 0, configFile) == 1;
+            SmtpAuthentication = IniFileUtility.Instance.GetProfileInt("EMail", "SmtpAttach", 0, configFile) == 1;
             SmtpUserId = IniFileUtility.Instance.GetProfileString("EMail", "SmtpUserId", "", configFile);
             SmtpPassword = IniFileUtility.Instance.GetProfileString("EMail", "SmtpPassword", "", configFile);
 

@@ -64,9 +64,9 @@ namespace MailSendConfig
             this.SmtpUserId = "";
             this.SmtpPassword = "";
 
-            var entyPath = Assembly.GetEntryAssembly().Location;
-            var entyDir = Path.GetDirectoryName(entyPath);
-            var parentDir = Directory.GetParent(entyDir).FullName;
+            var entryPath = Assembly.GetEntryAssembly().Location;
+            var entryDir = Path.GetDirectoryName(entryPath);
+            var parentDir = Directory.GetParent(entryDir).FullName;
 
             var iniFilePath = Path.Combine(parentDir, "TrioV3.ini");
             this.DatabaseFolder = IniFileUtility.Instance.GetProfileString("Global", "DATABASE", "", iniFilePath);
