@@ -14,7 +14,6 @@ using Rise.MiviLia.Log;
 using Rise.MiviLia.Reservation;
 using Rise.MiviLia.Utility;
 
-using Rise.MiviLia.Mail;
 using System.Net.NetworkInformation;
 
 namespace Rise.MiviLia.Mail
@@ -224,7 +223,7 @@ namespace Rise.MiviLia.Mail
 
                     //応答メール用
                     string title;
-                    string message = msg.Headers.From.Address;
+                    string replyAddress = msg.Headers.From.Address;
 
                     #region メール件名に応じた処理を行う
 
@@ -270,7 +269,7 @@ namespace Rise.MiviLia.Mail
                         }
 
                         // メールの返信
-                        client.SendMail(title, message, replyMessage, true);
+                        client.SendMail(title, replyAddress, replyMessage, true);
                         log.Write(LogFile.Level.Informational, "メニューを送信しました。", null);
                     }
 
@@ -300,7 +299,7 @@ namespace Rise.MiviLia.Mail
                                 title += " (エラー)";
                                 replyMessage = "取得する予約簿の日付が指定されていません。";
                                 log.Write(LogFile.Level.Error, replyMessage, null);
-                                client.SendMail(title, message, replyMessage, false);
+                                client.SendMail(title, replyAddress, replyMessage, false);
                                 continue;
                             }
 
@@ -328,7 +327,7 @@ namespace Rise.MiviLia.Mail
                         }
 
                         //メールを返信する
-                        client.SendMail(title, message, replyMessage, true);
+                        client.SendMail(title, replyAddress, replyMessage, true);
                         log.Write(LogFile.Level.Informational, "予約簿を送信しました。", null);
                     }
 
@@ -360,7 +359,7 @@ namespace Rise.MiviLia.Mail
                                 title += " (エラー)";
                                 replyMessage = "取得する予約簿の日付が指定されていません。";
                                 log.Write(LogFile.Level.Error, replyMessage, null);
-                                client.SendMail(title, message, replyMessage, false);
+                                client.SendMail(title, replyAddress, replyMessage, false);
                                 continue;
                             }
 
@@ -382,7 +381,7 @@ namespace Rise.MiviLia.Mail
                         }
 
                         //メールを返信する
-                        client.SendMail(title, message, replyMessage, true);
+                        client.SendMail(title, replyAddress, replyMessage, true);
                         log.Write(LogFile.Level.Informational, "予約空き状況を送信しました。", null);
                     }
 
@@ -427,7 +426,7 @@ namespace Rise.MiviLia.Mail
                         else
                         {
                             // 保守契約切れを返信する
-                            client.SendMail("Re: 連絡メール", message, replyMessage, true);
+                            client.SendMail("Re: 連絡メール", replyAddress, replyMessage, true);
                         }
 
                         // メッセージの削除
@@ -446,7 +445,7 @@ namespace Rise.MiviLia.Mail
         {
             ReceiveConfig.Instance.Load();
             this.databaseFolder = ReceiveConfig.Instance.DatabaseFolder;
-            this.pollingInterval = new TimeSpan(0, 0, (int)ReceiveConfig.Instance.ReceiveSpan);
+            this.pollingInterval = new TimeSpan(0, 0, ReceiveConfig.Instance.ReceiveSpan);
             timer.Enabled = true;
             nextPoll = DateTime.Now.AddSeconds(1);
             IsStopped = false;
@@ -475,10 +474,10 @@ namespace Rise.MiviLia.Mail
                     try
                     {
                         // ネットワークに接続できるまで最大60秒待機する
-                        var nextTime = DateTime.Now;
+                        var waitStart = DateTime.Now;
                         while (!NetworkInterface.GetIsNetworkAvailable())
                         {
-                            if (60 < (DateTime.Now - nextTime).Ticks / TimeSpan.TicksPerSecond)
+                            if (60 < (DateTime.Now - waitStart).Ticks / TimeSpan.TicksPerSecond)
                             {
                                 break;
                             }

@@ -482,10 +482,10 @@ namespace Rise.MiviLia.Mail
          {
             SENTANDRECEIVED sar = (SENTANDRECEIVED)prevKey1;
 
-            int medid;
-            if (int.TryParse(sar.ID, out medid))
+            int lastId;
+            if (int.TryParse(sar.ID, out lastId))
             {
-               id = medid + 1;
+               id = lastId + 1;
             }
          }
 
@@ -501,10 +501,10 @@ namespace Rise.MiviLia.Mail
             SENTANDRECEIVED sar = (SENTANDRECEIVED)prevKey2;
             if (sar.SentOrReceived == 0)       //取得データが送信の時
             {
-               int mno;
-               if (int.TryParse(sar.MailNo, out mno))
+               int lastMailNo;
+               if (int.TryParse(sar.MailNo, out lastMailNo))
                {
-                  mailNoNum = mno + 1;
+                  mailNoNum = lastMailNo + 1;
                }
             }
          }

@@ -11,9 +11,9 @@ namespace MailMessageExtension
         public static void Save(this MailMessage message, string fileName)
         {
             Assembly assembly = typeof(SmtpClient).Assembly;
-            Type _mailWriterType = assembly.GetType("System.Net.Mail.MailWriter");
+            Type mailWriterType = assembly.GetType("System.Net.Mail.MailWriter");
             // MailWriterの無い環境(Mono)では、SmtpClientのピックアップフォルダーへの配信で保存する
-            if (_mailWriterType == null)
+            if (mailWriterType == null)
             {
                 string pickupFolder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
                 Directory.CreateDirectory(pickupFolder);
@@ -26,7 +26,7 @@ namespace MailMessageExtension
                 Directory.Delete(pickupFolder);
                 return;
             }
-            using (FileStream _fileStream = new FileStream(fileName, FileMode.Create))
+            using (FileStream fileStream = new FileStream(fileName, FileMode.Create))
             {
                 // レジストリからフレームワークのバージョンを取得
                 string version;
@@ -43,15 +43,15 @@ namespace MailMessageExtension
 
                 // バージョン4.0ならSendの引数は2つ
                 // バージョン4.5以上ならSendの引数は3つ
-                ConstructorInfo mailWriterContructor =
-                    _mailWriterType.GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null,
+                ConstructorInfo mailWriterConstructor =
+                    mailWriterType.GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null,
                         new Type[]
                         {
                             typeof (Stream)
                         }, null);
-                object _mailWriter = mailWriterContructor.Invoke(new object[]
+                object mailWriter = mailWriterConstructor.Invoke(new object[]
                 {
-                    _fileStream
+                    fileStream
                 });
                 MethodInfo sendMethod = typeof (MailMessage).GetMethod("Send", BindingFlags.Instance | BindingFlags.NonPublic);
                 if (version.Substring(0, 3) == "4.0")
@@ -59,7 +59,7 @@ namespace MailMessageExtension
                     sendMethod.Invoke(message, BindingFlags.Instance | BindingFlags.NonPublic, null,
                         new object[]
                         {
-                            _mailWriter,
+                            mailWriter,
                             true
                         }, null);
                 }
@@ -68,14 +68,14 @@ namespace MailMessageExtension
                     sendMethod.Invoke(message, BindingFlags.Instance | BindingFlags.NonPublic, null,
                         new object[]
                         {
-                            _mailWriter,
+                            mailWriter,
                             true,
                             true
                         }, null);
                 }
-                MethodInfo closeMethod = _mailWriter.GetType()
+                MethodInfo closeMethod = mailWriter.GetType()
                     .GetMethod("Close", BindingFlags.Instance | BindingFlags.NonPublic);
-                closeMethod.Invoke(_mailWriter, BindingFlags.Instance | BindingFlags.NonPublic, null,
+                closeMethod.Invoke(mailWriter, BindingFlags.Instance | BindingFlags.NonPublic, null,
                     new object[]
                     {
                     }, null);
