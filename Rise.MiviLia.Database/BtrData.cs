@@ -53,7 +53,7 @@ namespace Rise.MiviLia.Database {
 		/// </summary>
 		public void Dispose() {
 			// オープン中のデータベースをクローズする
-			this.CloseOpendDB();
+			this.CloseOpenedDB();
 			dbCall.Dispose();
 		}
 
@@ -92,7 +92,7 @@ namespace Rise.MiviLia.Database {
 				}
 				// 検索キー以降の先頭からデータを取得する
 				object dataObj = new object();
-				int status = dbCall.GetData(dbNo, 9, ref dataObj, typeof (DataType), key, (int) keyNo);
+				int status = dbCall.GetData(dbNo, (int) Btrieve.Operation.BO_GET_GE, ref dataObj, typeof (DataType), key, (int) keyNo);
 				// 全てのレコードを処理するまで実行する
 				while (status == Btrieve.ErrorCode.SUCCESS) {
 					// ユーザー中断が指示されているかチェック
@@ -390,9 +390,9 @@ namespace Rise.MiviLia.Database {
 			// 患者IDで一致する検索結果を取得する
 			var p = new DataComparer<PHOTO, PHOTO_KEY1>((P, K) => P.ID == K.ID && P.PhotoNo == K.PhotoNo ? CompareResult.Through : CompareResult.Break);
 			var key = new PHOTO_KEY1 {ID = patientId, PhotoNo = photoNo};
-			var patients = GetDataList<PHOTO, PHOTO_KEY1>(DbSpec.No.PHOTO, Btrieve.DbKey.KEY01, key, p);
-			if (patients != null && 0 < patients.Count) {
-				recordObj = patients.Last();
+			var rows = GetDataList<PHOTO, PHOTO_KEY1>(DbSpec.No.PHOTO, Btrieve.DbKey.KEY01, key, p);
+			if (rows != null && 0 < rows.Count) {
+				recordObj = rows.Last();
 			}
 			return recordObj;
 		}
@@ -428,9 +428,9 @@ namespace Rise.MiviLia.Database {
 			// 患者IDで一致する検索結果を取得する
 			var p = new DataComparer<PHOTO2, PHOTO2_KEY1>((P, K) => P.ID == K.ID && P.PhotoNo == K.PhotoNo ? CompareResult.Through : CompareResult.Break);
 			var key = new PHOTO2_KEY1 { ID = patientId, PhotoNo = photoNo };
-			var patients = GetDataList<PHOTO2, PHOTO2_KEY1>(DbSpec.No.PHOTO2, Btrieve.DbKey.KEY01, key, p);
-			if (patients != null && 0 < patients.Count) {
-				recordObj = patients.Last();
+			var rows = GetDataList<PHOTO2, PHOTO2_KEY1>(DbSpec.No.PHOTO2, Btrieve.DbKey.KEY01, key, p);
+			if (rows != null && 0 < rows.Count) {
+				recordObj = rows.Last();
 			}
 			return recordObj;
 		}
@@ -708,7 +708,7 @@ namespace Rise.MiviLia.Database {
 
 				// 予約日キーでデータを取得する
 				object dataObj = new object();
-				int statusCode = dbCall.GetData(DbSpec.No.RESERVATION, 9, ref dataObj, typeof (RESERVATION), key, 6);
+				int statusCode = dbCall.GetData(DbSpec.No.RESERVATION, (int) Btrieve.Operation.BO_GET_GE, ref dataObj, typeof (RESERVATION), key, (int) Btrieve.DbKey.KEY07);
 				// データが無くなるまで繰り返す処理
 				while (Btrieve.ErrorCode.SUCCESS == statusCode) {
 					RESERVATION recordObj = (RESERVATION) dataObj;
@@ -719,7 +719,7 @@ namespace Rise.MiviLia.Database {
 						resultList = new List<RESERVATION>();
 					}
 					resultList.Add(recordObj);
-					statusCode = dbCall.GetData(DbSpec.No.RESERVATION, (int) Btrieve.Command.GetNext, ref dataObj, typeof (RESERVATION), key, 6);
+					statusCode = dbCall.GetData(DbSpec.No.RESERVATION, (int) Btrieve.Command.GetNext, ref dataObj, typeof (RESERVATION), key, (int) Btrieve.DbKey.KEY07);
 				}
 			} catch (Exception ex) {
 				throw new Exception(ex.Message);
@@ -937,7 +937,7 @@ namespace Rise.MiviLia.Database {
 		/// <summary>
 		/// 全てのオープンDBをクローズる
 		/// </summary>
-		private void CloseOpendDB() {
+		private void CloseOpenedDB() {
 			if (this.openedDbNo != null && 0 < this.openedDbNo.Count) {
 				foreach (var number in this.openedDbNo) {
 					dbCall.Close(number);

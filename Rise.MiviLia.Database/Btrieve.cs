@@ -370,8 +370,8 @@ namespace Rise.MiviLia.Database
         /// </summary>
         public enum Command
         {
-            GetEqual = 5,
-            GetNext = 6,
+            GetEqual = Operation.BO_GET_EQUAL,
+            GetNext = Operation.BO_GET_NEXT,
         }
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace Rise.MiviLia.Database
     public class DbCall : IDisposable 
     {
 
-        private const int POSTION_BLOCK_LENGTH = 128;
+        private const int POSITION_BLOCK_LENGTH = 128;
         private const int KEY_BUFFER_LENGTH = 255;
         private const int DB_FILE_MAX_COUNT = 99;
 
@@ -20,7 +20,7 @@ namespace Rise.MiviLia.Database
             /// <summary>
             /// 指定キー以下で最大のレコードを取得する(Get Less Than or Equal)
             /// </summary>
-            public const int Previous = 11;
+            public const int Previous = (int)Btrieve.Operation.BO_GET_LE;
         }
 
         private string dbPath;
@@ -72,7 +72,7 @@ namespace Rise.MiviLia.Database
             Byte[] ret = new Byte[0];
             Byte[] nc = System.Text.Encoding.GetEncoding("Shift_JIS").GetBytes(filepath + "\0");
             short len = 0;
-            int rb = BTRCALL(0, m_bytePosBlock[(int)dbNo], ret, ref len, nc, (short)nc.Length, (short)nMode);
+            int rb = BTRCALL((uint)Btrieve.Operation.BO_OPEN, m_bytePosBlock[(int)dbNo], ret, ref len, nc, (short)nc.Length, (short)nMode);
             return rb;
         }
 
@@ -81,7 +81,7 @@ namespace Rise.MiviLia.Database
             Byte[] ret = new Byte[0];
             Byte[] nc = new Byte[0];
             short len = 0;
-            int rb = BTRCALL(1, m_bytePosBlock[(int)dbNo], ret, ref len, nc, KEY_BUFFER_LENGTH, 0);
+            int rb = BTRCALL((uint)Btrieve.Operation.BO_CLOSE, m_bytePosBlock[(int)dbNo], ret, ref len, nc, KEY_BUFFER_LENGTH, 0);
             return rb;
         }
 
@@ -89,7 +89,7 @@ namespace Rise.MiviLia.Database
         {
             short len = 256;
             Byte[] ret = new Byte[256];
-            int rb = BTRCALL(19, ret, ret, ref len, ret, len, -1);
+            int rb = BTRCALL((uint)Btrieve.Operation.BO_BEGIN_TRAN, ret, ret, ref len, ret, len, -1);
             return rb;
         }
 
@@ -97,7 +97,7 @@ namespace Rise.MiviLia.Database
         {
             short len = 256;
             Byte[] ret = new Byte[256];
-            int rb = BTRCALL(20, ret, ret, ref len, ret, len, -1);
+            int rb = BTRCALL((uint)Btrieve.Operation.BO_END_TRAN, ret, ret, ref len, ret, len, -1);
             return rb;
         }
 
@@ -105,7 +105,7 @@ namespace Rise.MiviLia.Database
         {
             short len = 256;
             Byte[] ret = new Byte[256];
-            int rb = BTRCALL(21, ret, ret, ref len, ret, len, -1);
+            int rb = BTRCALL((uint)Btrieve.Operation.BO_ABORT_TRAN, ret, ret, ref len, ret, len, -1);
             return rb;
         }
 
@@ -122,7 +122,7 @@ namespace Rise.MiviLia.Database
                 Marshal.StructureToPtr(data, buffer, true);
                 Marshal.Copy(buffer, newData, 0, len);
                 Byte[] nc = new Byte[KEY_BUFFER_LENGTH];
-                rb = BTRCALL(2, m_bytePosBlock[(int)dbNo], newData, ref len, nc, (short)nc.Length, 0);
+                rb = BTRCALL((uint)Btrieve.Operation.BO_INSERT, m_bytePosBlock[(int)dbNo], newData, ref len, nc, (short)nc.Length, 0);
             }
             finally
             {
@@ -152,10 +152,10 @@ namespace Rise.MiviLia.Database
                 Marshal.StructureToPtr(key1, pKey1, true);
                 Marshal.Copy(pKey1, key1Byte, 0, key1Byte.Length);
 
-                rb = BTRCALL(5, m_bytePosBlock[(int)dbNo], oldData, ref len, key1Byte, (short)key1Byte.Length, 0);
+                rb = BTRCALL((uint)Btrieve.Operation.BO_GET_EQUAL, m_bytePosBlock[(int)dbNo], oldData, ref len, key1Byte, (short)key1Byte.Length, 0);
                 if (rb == 0)
                 {
-                    rb = BTRCALL(3, m_bytePosBlock[(int)dbNo], newData, ref len, key1Byte, (short)key1Byte.Length, 0);
+                    rb = BTRCALL((uint)Btrieve.Operation.BO_UPDATE, m_bytePosBlock[(int)dbNo], newData, ref len, key1Byte, (short)key1Byte.Length, 0);
                 }
             }
             finally
@@ -185,10 +185,10 @@ namespace Rise.MiviLia.Database
                 Marshal.StructureToPtr(key1, pKey1, true);
                 Marshal.Copy(pKey1, key1Byte, 0, key1Byte.Length);
 
-                rb = BTRCALL(5, m_bytePosBlock[(int)dbNo], oldData, ref len, key1Byte, (short)key1Byte.Length, 0);
+                rb = BTRCALL((uint)Btrieve.Operation.BO_GET_EQUAL, m_bytePosBlock[(int)dbNo], oldData, ref len, key1Byte, (short)key1Byte.Length, 0);
                 if (rb == 0)
                 {
-                    rb = BTRCALL(4, m_bytePosBlock[(int)dbNo], oldData, ref len, key1Byte, (short)key1Byte.Length, 0);
+                    rb = BTRCALL((uint)Btrieve.Operation.BO_DELETE, m_bytePosBlock[(int)dbNo], oldData, ref len, key1Byte, (short)key1Byte.Length, 0);
                 }
             }
             finally
@@ -240,7 +240,7 @@ namespace Rise.MiviLia.Database
             m_bytePosBlock = new Byte[DB_FILE_MAX_COUNT][];
             for (int i = 0; i < DB_FILE_MAX_COUNT; i++)
             {
-                m_bytePosBlock[i] = new Byte[POSTION_BLOCK_LENGTH];
+                m_bytePosBlock[i] = new Byte[POSITION_BLOCK_LENGTH];
             }
         }
 
