@@ -101,8 +101,8 @@ namespace Rise.MiviLia.Reservation
         {
             if (patients != null && 0 < patients.Count)
             {
-                IEnumerable<PATIENT> enumerable = patients.Where(p => p.ID == id && p.IsDeleted == 0);
-                if (enumerable != null && 0 < enumerable.Count())
+                IEnumerable<PATIENT> activePatients = patients.Where(p => p.ID == id && p.IsDeleted == 0);
+                if (activePatients != null && 0 < activePatients.Count())
                 {
                     return true;
                 }
@@ -266,13 +266,13 @@ namespace Rise.MiviLia.Reservation
                             List<RESERVATION> scheduledReservations = null;
                             if (reservations != null && 0 < reservations.Count)
                             {
-                                IEnumerable<RESERVATION> enumerable = from r in reservations
+                                IEnumerable<RESERVATION> slotReservations = from r in reservations
                                                                       where r.ChairID == chair.CategoryID && r.Date == tempTime.ToString("yyyyMMdd") && r.FromTime == tempTime.ToString("HHmm") && (r.Confirmation == (byte)Rise.MiviLia.Database.Reservation.Confirmation.No || r.Confirmation == (byte)Rise.MiviLia.Database.Reservation.Confirmation.Yes)
                                                                       orderby r.FromTime
                                                                       select r;
-                                if (enumerable != null && 0 < enumerable.Count())
+                                if (slotReservations != null && 0 < slotReservations.Count())
                                 {
-                                    scheduledReservations = enumerable.ToList();
+                                    scheduledReservations = slotReservations.ToList();
                                 }
                             }
 
@@ -292,9 +292,9 @@ namespace Rise.MiviLia.Reservation
 
                             if (isImpossibleReservation)
                             {
-                                string patientTime = scheduledReservations.First().Date + scheduledReservations.First().ToTime;
-                                DateTime endTime2 = DateTime.ParseExact(patientTime, "yyyyMMddHHmm", null);
-                                TimeSpan ts = endTime2 - tempTime;
+                                string reservationEnd = scheduledReservations.First().Date + scheduledReservations.First().ToTime;
+                                DateTime reservationEndTime = DateTime.ParseExact(reservationEnd, "yyyyMMddHHmm", null);
+                                TimeSpan ts = reservationEndTime - tempTime;
                                 int count = (int)ts.TotalMinutes / 15;
                                 if (1 < count)
                                 {
@@ -307,33 +307,33 @@ namespace Rise.MiviLia.Reservation
                                 {
                                     string patientReg = "---";
                                     string patientName = "---";
-                                    IEnumerable<PATIENT> enumerable = from p in patients
+                                    IEnumerable<PATIENT> matchedPatients = from p in patients
                                                                       where p.ID == r.PatientReg
                                                                       select p;
-                                    if (enumerable != null && 0 < enumerable.Count())
+                                    if (matchedPatients != null && 0 < matchedPatients.Count())
                                     {
-                                        patientReg = enumerable.First().ShowID;
-                                        patientName = enumerable.First().Name;
+                                        patientReg = matchedPatients.First().ShowID;
+                                        patientName = matchedPatients.First().Name;
                                     }
 
                                     string doctorType = "---";
-                                    IEnumerable<DOCTOR> enumerable2 = from d in doctors
+                                    IEnumerable<DOCTOR> matchedDoctors = from d in doctors
                                                                       where d.ID == r.DoctorID
                                                                       select d;
-                                    if (enumerable2 != null && 0 < enumerable2.Count())
+                                    if (matchedDoctors != null && 0 < matchedDoctors.Count())
                                     {
-                                        doctorType = enumerable2.First().Type;
+                                        doctorType = matchedDoctors.First().Type;
                                     }
 
                                     string categoryName = "---";
                                     string categoryColor = "#fac8c8";
-                                    IEnumerable<CATEGORY> enumerable3 = from c in categories
+                                    IEnumerable<CATEGORY> matchedCategories = from c in categories
                                                                         where c.CategoryID == r.ReservationCategory
                                                                         select c;
-                                    if (enumerable3 != null && 0 < enumerable3.Count())
+                                    if (matchedCategories != null && 0 < matchedCategories.Count())
                                     {
-                                        categoryName = enumerable3.First().CategoryName;
-                                        categoryColor = ColorTranslator.ToHtml(ColorTranslator.FromWin32((int)enumerable3.First().Color));
+                                        categoryName = matchedCategories.First().CategoryName;
+                                        categoryColor = ColorTranslator.ToHtml(ColorTranslator.FromWin32((int)matchedCategories.First().Color));
                                     }
 
                                     string darkColor = ColorTranslator.ToHtml(this.GetDarkColor(ColorTranslator.FromHtml(categoryColor)));
@@ -408,7 +408,7 @@ namespace Rise.MiviLia.Reservation
                 for (DateTime date = beginDate; date <= endDate; date = date.AddDays(1))
                 {
                     DateTime tempTime = beginTime;
-                    DateTime endTime2 = new DateTime(tempTime.Year, tempTime.Month, tempTime.Day, this.closingHour, this.closingMinute, 0);
+                    DateTime closingTime = new DateTime(tempTime.Year, tempTime.Month, tempTime.Day, this.closingHour, this.closingMinute, 0);
                     stringBuilder.Append("<tr>");
                     stringBuilder.Append("<td style=\"background-color: #ccc; border-top: 2px ridge #999; border-bottom: 2px ridge #999; padding: 2px; vertical-align: bottom;\">");
                     stringBuilder.Append("<b>");
@@ -417,7 +417,7 @@ namespace Rise.MiviLia.Reservation
                     stringBuilder.Append("</b>");
                     stringBuilder.Append("</td>");
 
-                    while (tempTime < endTime2)
+                    while (tempTime < closingTime)
                     {
                         string text = tempTime.Minute == 0 ? tempTime.Hour.ToString() + "<br>" : "";
                         text += tempTime.Minute.ToString().PadLeft(2, '0');
@@ -436,40 +436,40 @@ namespace Rise.MiviLia.Reservation
                     {
                         CATEGORY chair = chairs[i];
                         tempTime = new DateTime(date.Year, date.Month, date.Day, this.openingHour, this.openingMinute, 0);
-                        endTime2 = new DateTime(tempTime.Year, tempTime.Month, tempTime.Day, this.closingHour, this.closingMinute, 0);
+                        closingTime = new DateTime(tempTime.Year, tempTime.Month, tempTime.Day, this.closingHour, this.closingMinute, 0);
                         stringBuilder.Append("<tr>");
                         stringBuilder.Append("<td style=\"background-color: #eee; border: 2px groove #fff; padding: 2px; text-align: right; white-space: nowrap;\">");
                         stringBuilder.Append("<b>");
                         stringBuilder.Append(WebUtility.HtmlEncode(chair.CategoryName));
                         stringBuilder.Append("</b>");
                         stringBuilder.Append("</td>");
-                        while (tempTime < endTime2)
+                        while (tempTime < closingTime)
                         {
-                            string text2 = "#fff";
+                            string cellColor = "#fff";
                             if (this.IsHoliday(date))
                             {
-                                text2 = ColorTranslator.ToHtml(this.offColor);
+                                cellColor = ColorTranslator.ToHtml(this.offColor);
                             }
                             else
                             {
                                 if (this.IsOffTime(tempTime))
                                 {
-                                    text2 = ColorTranslator.ToHtml(this.offColor);
+                                    cellColor = ColorTranslator.ToHtml(this.offColor);
                                 }
 
                                 if (reservations != null && 0 < reservations.Count)
                                 {
-                                    IEnumerable<RESERVATION> enumerable = from r in reservations
+                                    IEnumerable<RESERVATION> slotReservations = from r in reservations
                                                                           where r.Date == tempTime.ToString("yyyyMMdd") && r.ChairID == chair.CategoryID && string.Compare(r.FromTime, tempTime.ToString("HHmm")) <= 0 && string.Compare(r.ToTime, tempTime.ToString("HHmm")) > 0
                                                                           select r;
-                                    if (enumerable != null && 0 < enumerable.Count())
+                                    if (slotReservations != null && 0 < slotReservations.Count())
                                     {
-                                        foreach (RESERVATION item in enumerable)
+                                        foreach (RESERVATION item in slotReservations)
                                         {
                                             if ((item.Confirmation == (byte)Rise.MiviLia.Database.Reservation.Confirmation.No || item.Confirmation == (byte)Rise.MiviLia.Database.Reservation.Confirmation.Yes)
                                                 && (string.IsNullOrEmpty(item.PatientReg) || this.ExistsPatient(patients, item.PatientReg)))
                                             {
-                                                text2 = ColorTranslator.ToHtml(this.impossibleColor);
+                                                cellColor = ColorTranslator.ToHtml(this.impossibleColor);
                                                 break;
                                             }
                                         }
@@ -477,8 +477,8 @@ namespace Rise.MiviLia.Reservation
                                 }
                             }
 
-                            string borderLeft2 = tempTime.Minute == 0 ? "2px ridge #999" : tempTime.Minute == 30 ? "2px groove #ccc" : "2px groove #fff";
-                            stringBuilder.Append(string.Format("<td style=\"background-color: {0}; border-top: 2px groove #fff; border-left: {1};\">", text2, borderLeft2));
+                            string borderLeft = tempTime.Minute == 0 ? "2px ridge #999" : tempTime.Minute == 30 ? "2px groove #ccc" : "2px groove #fff";
+                            stringBuilder.Append(string.Format("<td style=\"background-color: {0}; border-top: 2px groove #fff; border-left: {1};\">", cellColor, borderLeft));
                             stringBuilder.Append("</td>");
                             tempTime = tempTime.AddMinutes(15);
                         }
