@@ -112,16 +112,16 @@ namespace Rise.MiviLia.Mail
 
             DateTime? date = null;
             Regex regex = new Regex(@"\d{4}/\d{1,2}/\d{1,2}");
-            MatchCollection mtcs = regex.Matches(text);
-            if (index + 1 <= mtcs.Count)
+            MatchCollection matches = regex.Matches(text);
+            if (index + 1 <= matches.Count)
             {
                 try
                 {
                     //'日にち'をY - M - D のデータへ
-                    string[] tmp = mtcs[index].Value.Split('/');
+                    string[] ymd = matches[index].Value.Split('/');
 
                     //DTPとして使用できる値にする
-                    date = new DateTime(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]));
+                    date = new DateTime(int.Parse(ymd[0]), int.Parse(ymd[1]), int.Parse(ymd[2]));
                 }
                 catch (Exception)
                 {
