@@ -5,7 +5,7 @@ using Rise.MiviLia.Database.Table;
 namespace DatabaseExample
 {
     /// <summary>
-    /// データベース層（002）の使用例：DbCallでレコードを登録し、BtrDataで予約を登録・一覧する。
+    /// データベース層（Rise.MiviLia.Database）の使用例：DbCallでレコードを登録し、BtrDataで予約を登録・一覧する。
     /// 引数：データベースフォルダー（btrcreateで作成済みのもの）
     /// </summary>
     class Program

@@ -5,7 +5,7 @@ using Rise.MiviLia.Log;
 namespace LogExample
 {
     /// <summary>
-    /// ログ出力（005）の使用例
+    /// ログ出力（Rise.MiviLia.Log）の使用例
     /// 引数：ログ出力フォルダー（省略時はカレントフォルダーのLog）
     /// </summary>
     class Program

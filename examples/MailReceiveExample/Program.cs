@@ -7,7 +7,7 @@ using Rise.MiviLia.Mail;
 namespace MailReceiveExample
 {
     /// <summary>
-    /// メール自動応答（006）の使用例：レジストリの受信設定（ReceiveConfig）でメールの受信を開始し、
+    /// メール自動応答（Rise.MiviLia.Mail）の使用例：レジストリの受信設定（ReceiveConfig）でメールの受信を開始し、
     /// Enterキーで（引数に秒数があればその秒数後に）停止する。
     /// </summary>
     class Program

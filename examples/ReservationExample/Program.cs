@@ -6,7 +6,7 @@ using Rise.MiviLia.Reservation;
 namespace ReservationExample
 {
     /// <summary>
-    /// 予約簿作成（007）の使用例：指定期間の予約簿と予約空き状況をHTMLファイルに書き出す。
+    /// 予約簿作成（Rise.MiviLia.Reservation）の使用例：指定期間の予約簿と予約空き状況をHTMLファイルに書き出す。
     /// 引数：データベースフォルダー 開始日(yyyy/MM/dd) 終了日(yyyy/MM/dd) [出力フォルダー]
     /// </summary>
     class Program
